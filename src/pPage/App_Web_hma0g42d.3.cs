@@ -196,7 +196,7 @@ public class pPageReport1x : Page, IViewList, IRequiresSessionState {
             reportName = nameParts[1];
         }
         string reportFile = reportName + suffix + city + ".rpt";
-        string reportPath = MapPath("~\\pReport\\Rpt\\" + reportFile);
+        string reportPath = MapPath("~/pReport/Rpt/" + reportFile);
 
         MReport report = new MReport();
         report.FileName = reportPath;
@@ -273,7 +273,7 @@ public class pPageReport1x : Page, IViewList, IRequiresSessionState {
         }
 
         if (extension != null) {
-            string exportPath = MapPath("~\\Temp\\" + reportFile + "-" + userId + extension);
+            string exportPath = MapPath("~/Temp/" + reportFile + "-" + userId + extension);
             report.ExportToDisk(exportFormat, exportPath);
             try {
                 report.Export();

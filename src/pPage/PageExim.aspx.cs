@@ -130,7 +130,7 @@ public class pPageExim : Page, IViewList, IRequiresSessionState {
             ulbl_Error.Text = "Proses sedang berjalan ....!";
             GetGrvFilter();
             var namabak = Request["name"] + ".bak";
-            string appPath = MapPath("~\\Temp\\" + namabak);
+            string appPath = MapPath("~/Temp/" + namabak);
             IDataControl DC = GetDataControl();
             var list = UtilityUI.LoadParameter(Page, "~\\App_Data\\Par\\", Request["name"]);
             for (int i = 1; i < list.Count; i++) {
@@ -173,7 +173,7 @@ public class pPageExim : Page, IViewList, IRequiresSessionState {
 
         try
         {
-            cn.ConnectionString = "uid=" + uid + ";pwd=" + pass + ";Data Source=" + server + ";Initial Catalog=" + database+";Asynchronous Processing=true";
+            cn.ConnectionString = "uid=" + uid + ";pwd=" + pass + ";Data Source=" + server + ";Initial Catalog=" + database;
             cmd.Connection = cn;
             cn.Open();
 

@@ -16,7 +16,7 @@ using CrystalDecisions.Shared;
 using CrystalDecisions.Web;
 using CoreNET.Common;
 using CoreNET.Common.Report;
-using Usadi.Valid49.BO;
+using Talteno.Valid49.BO;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
@@ -136,9 +136,9 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
             KotaRpt = "-" + KotaRpt;
         }
         string namaRpt = Request["name"].Trim() + SufixRpt + KotaRpt + ".rpt";
-        string AppPathRpt = MapPath("~\\pReport\\Rpt\\" + namaRpt);
-        if (!IsInsideFolder(AppPathRpt, MapPath("~\\pReport\\Rpt\\"))
-            || !IsInsideFolder(MapPath("~\\Temp\\" + namaRpt), MapPath("~\\Temp\\"))) {
+        string AppPathRpt = MapPath("~/pReport/Rpt/" + namaRpt);
+        if (!IsInsideFolder(AppPathRpt, MapPath("~/pReport/Rpt/"))
+            || !IsInsideFolder(MapPath("~/Temp/" + namaRpt), MapPath("~/Temp/"))) {
             ulbl_Error.Text = "Nama report tidak valid!";
             return;
         }
@@ -211,7 +211,7 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
         } catch (Exception) {}
 
         if (type.Equals("PDF")) {
-            appPathtmp = MapPath("~\\Temp\\" + namaRpt + ".pdf");
+            appPathtmp = MapPath("~/Temp/" + namaRpt + ".pdf");
             rdoc.ExportToDisk(ExportFormatType.PortableDocFormat, appPathtmp);
             try {
                 rdoc.Export();
@@ -230,7 +230,7 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
         }
         if (type.Equals("XLS")) {
             namaRpt = namaRpt.Substring(0, namaRpt.Length - 4);
-            appPathtmp = MapPath("~\\Temp\\" + namaRpt + ".xls");
+            appPathtmp = MapPath("~/Temp/" + namaRpt + ".xls");
 
             rdoc.ExportToDisk(ExportFormatType.Excel, appPathtmp);
             try {
@@ -251,7 +251,7 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
             return;
         }
         if (type.Equals("DOC")) {
-            appPathtmp = MapPath("~\\Temp\\" + namaRpt + ".doc");
+            appPathtmp = MapPath("~/Temp/" + namaRpt + ".doc");
             rdoc.ExportToDisk(ExportFormatType.WordForWindows, appPathtmp);
             try {
                 rdoc.Export();

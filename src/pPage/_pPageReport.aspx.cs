@@ -194,7 +194,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
 
         string fulln = filename + sufix + kota + ".rpt";
 
-        string path = MapPath("~\\pReport\\Rpt\\"+ fulln);
+        string path = MapPath("~/pReport/Rpt/"+ fulln);
         MReport rptDoc = new MReport();
         rptDoc.FileName = path;
         TableLogOnInfo logInfo = new TableLogOnInfo();
@@ -286,7 +286,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
 
         if (typereport.Equals("PDF"))
         {
-            ekstension = MapPath("~\\Temp\\" + fulln + "-" + iduser + ".pdf");//ekstension ini untuk menggenerate ke type file
+            ekstension = MapPath("~/Temp/" + fulln + "-" + iduser + ".pdf");//ekstension ini untuk menggenerate ke type file
 
             rptDoc.ExportToDisk(ExportFormatType.PortableDocFormat, ekstension);
             try
@@ -332,7 +332,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
         }
         else if (typereport.Equals("XLS"))
         {
-            ekstension = MapPath("~\\Temp\\" + fulln + "-" + iduser + ".xls");//ekstension ini untuk menggenerate ke type file
+            ekstension = MapPath("~/Temp/" + fulln + "-" + iduser + ".xls");//ekstension ini untuk menggenerate ke type file
             rptDoc.ExportToDisk(ExportFormatType.Excel, ekstension);//ExportFormatType untuk mengatur ke type file yang di inginkan. ReportDocument di gunakan agar bisa mengelola report di subreport
 
             try
@@ -375,7 +375,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
         }
         else if (typereport.Equals("DOC"))
         {
-            ekstension = MapPath("~\\Temp\\" + fulln + "-" + iduser + ".doc");//ekstension ini untuk menggenerate ke type file
+            ekstension = MapPath("~/Temp/" + fulln + "-" + iduser + ".doc");//ekstension ini untuk menggenerate ke type file
             rptDoc.ExportToDisk(ExportFormatType.WordForWindows, ekstension);
             try
             {

@@ -12,11 +12,9 @@ using System.Xml.Linq;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using System.Web.Mail;
-using CrystalDecisions.CrystalReports.ViewerObjectModel;
 using System.IO;
 using CoreNET.Common.UI;
 using CoreNET.Common.Base;
-using CoreNET.Common.Lib;
 using CoreNET.Common.Report;
 
 
@@ -158,9 +156,9 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
 
         String rpt_name = this.Request["name"].Trim()+sufix+kota + ".rpt";
 
-        String rpt_path = MapPath("~\\pReport\\Rpt\\" + rpt_name);
-        if (!IsInFolder(rpt_path, MapPath("~\\pReport\\Rpt\\")) ||
-            !IsInFolder(MapPath("~\\Temp\\" + rpt_name), MapPath("~\\Temp\\")))
+        String rpt_path = MapPath("~/pReport/Rpt/" + rpt_name);
+        if (!IsInFolder(rpt_path, MapPath("~/pReport/Rpt/")) ||
+            !IsInFolder(MapPath("~/Temp/" + rpt_name), MapPath("~/Temp/")))
         {
             this.ulbl_Error.Text = "Report tidak ditemukan!";
             return;
@@ -253,7 +251,7 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
         //Report file type
         if (cboFileType.Equals("PDF"))
         {
-            namefile = MapPath("~\\Temp\\" + rpt_name + ".pdf");
+            namefile = MapPath("~/Temp/" + rpt_name + ".pdf");
             myDoc.ExportToDisk(ExportFormatType.PortableDocFormat, namefile);
             try
             {
@@ -278,7 +276,7 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
         else if (cboFileType.Equals("XLS"))
         {
             rpt_name = rpt_name.Substring(0, rpt_name.Length - 4);
-            namefile = MapPath("~\\Temp\\" + rpt_name + ".xls");
+            namefile = MapPath("~/Temp/" + rpt_name + ".xls");
 
             myDoc.ExportToDisk(ExportFormatType.Excel, namefile);
             try
@@ -303,7 +301,7 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
         }
         else if (cboFileType.Equals("DOC"))
         {
-            namefile = MapPath("~\\Temp\\" + rpt_name + ".doc");
+            namefile = MapPath("~/Temp/" + rpt_name + ".doc");
 
             myDoc.ExportToDisk(ExportFormatType.WordForWindows, namefile);
             try
