@@ -14,7 +14,7 @@ pids=()
 stop() { trap - EXIT INT TERM; for p in "${pids[@]}"; do kill "$p" 2>/dev/null || true; done; wait 2>/dev/null || true; }
 trap stop EXIT INT TERM
 wait_port() { for _ in $(seq 1 150); do (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0; sleep 0.2; done; echo "port $1 did not open" >&2; return 1; }
-mono stubs/SqlServer/bin/SqlServer.exe --port "$DB_PORT" --http-port "$RS_PORT" --user valid49 --password valid49-local \
+mono stubs/SqlServer/bin/SqlServer.exe --port "$DB_PORT" --http-port "$RS_PORT" --user valid49 --password valid49-local --db Valid49 \
     --data "$DATA" --schema src/App_Data/Database.sql --reports src/pReport/Rpt > "$RUN/sqlserver.log" 2>&1 &
 pids+=($!)
 DB_SERVER="127.0.0.1,$DB_PORT" fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:"$FCGI_PORT" \

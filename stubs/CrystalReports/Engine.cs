@@ -147,13 +147,16 @@ namespace CrystalDecisions.CrystalReports.Engine
             sub.SetParameterValue(name, value);
         }
 
-        private DataTable Fetch()
+        /// <summary>Runs the query with the parameter values; a subreport also sees the main report's (linked) parameters.</summary>
+        private DataTable Fetch(ReportDocument main)
         {
             using (SqlConnection cn = Connect())
             using (SqlCommand cmd = new SqlCommand(sql, cn))
             {
-                foreach (KeyValuePair<string, ParameterFieldDefinition> p in parameterFields)
-                    cmd.Parameters.AddWithValue(p.Key, p.Value.CurrentValue ?? DBNull.Value);
+                foreach (ReportDocument r in new ReportDocument[] { this, main })
+                    foreach (KeyValuePair<string, ParameterFieldDefinition> p in r.parameterFields)
+                        if (!cmd.Parameters.Contains(p.Key))
+                            cmd.Parameters.AddWithValue(p.Key, p.Value.CurrentValue ?? DBNull.Value);
                 DataTable table = new DataTable();
                 using (SqlDataReader reader = cmd.ExecuteReader())
                     table.Load(reader);
@@ -175,7 +178,7 @@ namespace CrystalDecisions.CrystalReports.Engine
             parts.Add(this);
             parts.AddRange(subreports);
             foreach (ReportDocument part in parts)
-                tables.Add(part.Fetch());
+                tables.Add(part.Fetch(this));
         }
 
         internal void WriteHtml(TextWriter w)

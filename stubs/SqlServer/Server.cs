@@ -29,6 +29,10 @@ partial class Server
             opt[args[i].TrimStart('-')] = args[i + 1];
         }
         Directory.CreateDirectory(opt["data"]);
+        if (opt.ContainsKey("http-port"))
+        {
+            ServeReports();
+        }
         var l = new TcpListener(IPAddress.Loopback, int.Parse(opt["port"]));
         l.Start();
         Console.WriteLine("listening");
