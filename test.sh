@@ -6,7 +6,7 @@ ROOT=$(cd "$(dirname "$0")" && pwd)
 cd "$ROOT"
 ./build.sh || { echo "0 passed, 1 failed"; exit 1; }
 export RUN=$(mktemp -d) PORT=${TEST_PORT:-18080} FCGI_PORT=19080 DB_PORT=24330 RS_PORT=24380 NO_BUILD=1
-export DATA=$RUN/data SITE_URL=http://127.0.0.1:$PORT
+export DATA=$RUN/data SITE_URL=http://127.0.0.1:$PORT SITE_ROOT=$ROOT/src
 ./start.sh > "$RUN/start.log" 2>&1 &
 site=$!
 for _ in $(seq 1 120); do grep -q "Site running" "$RUN/start.log" && break; kill -0 $site 2>/dev/null || break; sleep 1; done

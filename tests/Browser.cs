@@ -1,11 +1,15 @@
+using System.Diagnostics;
 using System.Net;
 using System.Text.RegularExpressions;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>A browser for the tests: one cookie container (the session), GET, and posting a page's form back
 /// with its hidden fields, inputs and the control clicked, as ASP.NET pages expect.</summary>
 public class Browser
 {
     public static readonly string Site = Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:18080";
+    public static readonly string Root = Environment.GetEnvironmentVariable("SITE_ROOT") ?? "../../../../src";
     private readonly HttpClient http;
 
     public Browser()
@@ -41,6 +45,15 @@ public class Browser
     public Page Login(string user = "admin", string password = "admin")
     {
         return Get("/Login.aspx").Set("utxt_Userid", user).Set("utxt_Pwd", password).Click("ubtn_Login");
+    }
+
+    /// <summary>Runs SQL on the stand-in's database file (test.sh gives its folder in DATA), as a setting would be changed.</summary>
+    public static void Sql(string sql)
+    {
+        var p = Process.Start(new ProcessStartInfo("python3") { ArgumentList = { "-c",
+            "import sqlite3,sys; c=sqlite3.connect(sys.argv[1]); c.execute(sys.argv[2]); c.commit()",
+            Path.Combine(Environment.GetEnvironmentVariable("DATA") ?? "../run/data", "Valid49.db"), sql } });
+        p.WaitForExit();
     }
 
     /// <summary>Opens a menu item as the menu does, through the redirector.</summary>

@@ -53,14 +53,17 @@ public class Ascx_FormEntry : System.Web.UI.UserControl
         }
     }
 
-    /// <summary>The inputs show the values of the data control, read-only while a record of a form-mode page is only shown.</summary>
+    /// <summary>
+    /// The inputs show the values of the data control: the page's for the filter form (read-only while a record of a
+    /// form-mode page is only shown), the base page's for an entry form.
+    /// </summary>
     protected override void OnPreRender(EventArgs e)
     {
         base.OnPreRender(e);
-        IDataControl dc = BasePage != null ? ((BaseViewList)BasePage).dc : ((IViewList)Page).GetDataControl();
+        bool filter = BasePage == null || ((BaseViewList)BasePage).ugrv_filter == ugrv_form;
+        IDataControl dc = filter ? ((IViewList)Page).GetDataControl() : ((BaseViewList)BasePage).dc;
         BaseDataControlUI ui = dc as BaseDataControlUI;
-        bool readOnly = ui != null && BasePage != null && ((ViewListProperties)ui.GetProperties()).FormMode && ui.Mode == DataControlMode.Search
-            && ugrv_form == ((BaseViewList)BasePage).ugrv_filter;
+        bool readOnly = filter && ui != null && ((ViewListProperties)ui.GetProperties()).FormMode && ui.Mode == DataControlMode.Search;
         foreach (GridViewRow row in ugrv_form.Rows)
         {
             object v = dc.GetValue((string)ugrv_form.DataKeys[row.RowIndex].Values["Name"]);

@@ -112,7 +112,7 @@ namespace CoreNET.Common.Base
             return Columns;
         }
 
-        public object GetProperties()
+        public virtual object GetProperties()
         {
             return Properties;
         }

@@ -28,7 +28,7 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
     
     protected void Page_Load(object sender, EventArgs e)
     {
-        
+        CrystalReportViewer1.ReportSource = Session["REPORTDOC"];
 
     }
 
