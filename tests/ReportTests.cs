@@ -124,3 +124,24 @@ public class ReportTests
         Assert.Equal("Report tidak ditemukan!", b.Get("/pPage/pPageReportCrv.aspx?name=../Par/LapRekening").Click("ubtn_Print").Text("ulbl_Error"));
     }
 }
+
+/// <summary>The master-data export page.</summary>
+public class EximTests
+{
+    [Fact]
+    public void KirimWritesTheBackupAndShowsTheDownload()
+    {
+        var b = new Browser();
+        b.Login();
+        var p = b.Menu(20);
+        Assert.Equal("Kirim Data Master", p.Text("ulbl_title_filter"));
+        Assert.Equal("2026", p.Value("ctl02$utxt_value"));
+        string backup = Path.Combine(Browser.Root, "Template/V@LID49V6_DM");
+        File.Delete(backup);
+        var sent = p.Click("ubtn_exec");
+        Assert.Contains("alert('Kirim Data Master berhasil!');", sent.Html);
+        Assert.True(sent.Has("id=\"upnl_link\""));
+        Assert.StartsWith("SQLite format 3", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(backup), 0, 15));
+        Assert.False(sent.Click("ubtn_reset").Has("id=\"upnl_link\""));
+    }
+}
