@@ -9,6 +9,7 @@ RUN=${RUN:-$ROOT/run} DATA=${DATA:-$ROOT/data}
 cd "$ROOT"
 [ -n "${NO_BUILD:-}" ] || ./build.sh
 mkdir -p "$RUN" "$DATA" src/Temp src/Template src/Tempdb
+chmod 755 "$RUN"  # nginx workers keep large request bodies in temp folders inside it
 sed -e "s#@RUN@#$RUN#g; s#@ROOT@#$ROOT#g; s#@PORT@#$PORT#g; s#@FCGI_PORT@#$FCGI_PORT#g; s#@RS_PORT@#$RS_PORT#g" conf/nginx.conf > "$RUN/nginx.conf"
 pids=()
 stop() { trap - EXIT INT TERM; for p in "${pids[@]}"; do kill "$p" 2>/dev/null || true; done; wait 2>/dev/null || true; }

@@ -47,9 +47,10 @@ public class Browser
         return Get("/Login.aspx").Set("utxt_Userid", user).Set("utxt_Pwd", password).Click("ubtn_Login");
     }
 
-    /// <summary>Runs SQL on the stand-in's database file (test.sh gives its folder in DATA), as a setting would be changed.</summary>
+    /// <summary>Runs SQL on the stand-in's database file (test.sh gives its folder in DATA), once a login has made it.</summary>
     public static void Sql(string sql)
     {
+        new Browser().Login();
         var p = Process.Start(new ProcessStartInfo("python3") { ArgumentList = { "-c",
             "import sqlite3,sys; c=sqlite3.connect(sys.argv[1]); c.execute(sys.argv[2]); c.commit()",
             Path.Combine(Environment.GetEnvironmentVariable("DATA") ?? "../run/data", "Valid49.db"), sql } });

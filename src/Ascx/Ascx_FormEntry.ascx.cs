@@ -55,7 +55,7 @@ public class Ascx_FormEntry : System.Web.UI.UserControl
 
     /// <summary>
     /// The inputs show the values of the data control: the page's for the filter form (read-only while a record of a
-    /// form-mode page is only shown), the base page's for an entry form.
+    /// form-mode page is only shown), the base page's for an entry form. Keys are not changed in an edit.
     /// </summary>
     protected override void OnPreRender(EventArgs e)
     {
@@ -66,10 +66,11 @@ public class Ascx_FormEntry : System.Web.UI.UserControl
         bool readOnly = filter && ui != null && ((ViewListProperties)ui.GetProperties()).FormMode && ui.Mode == DataControlMode.Search;
         foreach (GridViewRow row in ugrv_form.Rows)
         {
-            object v = dc.GetValue((string)ugrv_form.DataKeys[row.RowIndex].Values["Name"]);
+            string name = (string)ugrv_form.DataKeys[row.RowIndex].Values["Name"];
+            object v = dc.GetValue(name);
             string s = v is DateTime ? ((DateTime)v).ToString("dd/MM/yyyy") : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
             WebControl input = BaseViewList.Input(row);
-            input.Enabled = !readOnly;
+            input.Enabled = !readOnly && !(ui != null && ui.Mode == DataControlMode.Edit && Array.IndexOf(dc.GetFields(), name) >= 0);
             if (input is DropDownList)
             {
                 if (((DropDownList)input).Items.FindByValue(s) != null)

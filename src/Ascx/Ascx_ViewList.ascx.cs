@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Specialized;
 using System.Web;
 using System.Web.UI.WebControls;
 using AtlasControlToolkit;
@@ -104,19 +103,19 @@ public class Ascx_ViewList : System.Web.UI.UserControl
         BasePage.BindList(true, false);
     }
 
-    /// <summary>Stores the values typed in the row.</summary>
+    /// <summary>Stores the values typed in the row (read from the form: the page binds the list again before this event).</summary>
     protected void ugrv_list_RowUpdating(object sender, GridViewUpdateEventArgs e)
     {
         try
         {
             GridViewRow row = ugrv_list.Rows[e.RowIndex];
-            IOrderedDictionary values = new OrderedDictionary();
-            for (int i = 0; i < ugrv_list.Columns.Count; i++)
-                if (ugrv_list.Columns[i] is BoundField)
-                    ugrv_list.Columns[i].ExtractValuesFromCell(values, (DataControlFieldCell)row.Cells[i], row.RowState, false);
             BaseDataControl item = (BaseDataControl)((IList)Session["listrows" + Position])[ugrv_list.PageIndex * ugrv_list.PageSize + e.RowIndex];
-            foreach (DictionaryEntry v in values)
-                item.SetValue((string)v.Key, Convert.ToString(v.Value));
+            for (int i = 0; i < ugrv_list.Columns.Count; i++)
+            {
+                TextBox text = ugrv_list.Columns[i] is BoundField && row.Cells[i].Controls.Count > 0 ? row.Cells[i].Controls[0] as TextBox : null;
+                if (text != null && Request.Form[text.UniqueID] != null)
+                    item.SetValue(((BoundField)ugrv_list.Columns[i]).DataField, Request.Form[text.UniqueID].Trim());
+            }
             item.Update();
             ugrv_list.EditIndex = -1;
             UtilityUI.ShowError(BasePage.BindList(true, true), ulbl_Error);

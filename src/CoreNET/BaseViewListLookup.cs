@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using AtlasControlToolkit;
 using CoreNET.Common.BO;
+using CoreNET.Common.UI;
 
 namespace CoreNET.Common.Base
 {
@@ -60,8 +61,10 @@ namespace CoreNET.Common.Base
             }
         }
 
+        /// <summary>Binds the lookup grid: its first column holds the pick boxes, then the lookup object's columns.</summary>
         private void Bind()
         {
+            UtilityUI.AddFields(ugrv_form, ((BaseDataControlUI)Session[LookupKeys[Position]]).GetColumns(), ViewListProperties.GRID_DELETE);
             ugrv_form.DataSource = LookupRows;
             ugrv_form.DataBind();
         }

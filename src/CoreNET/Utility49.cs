@@ -9,7 +9,7 @@ namespace CoreNET.Common.Base
     /// <summary>The menu of the program (table WEBMENU): each row names a page and the business objects it works on.</summary>
     public static class Utility49
     {
-        /// <summary>Creates the business objects of the menu row in Request["id"] under their session keys.</summary>
+        /// <summary>Creates the business objects of the menu row in Request["id"] under their session keys, in place of the list objects of the menu before.</summary>
         public static void ProcessInfo(HttpContext context)
         {
             Process(context, context.Request["id"]);
@@ -39,6 +39,9 @@ namespace CoreNET.Common.Base
                 url = r.GetString(0);
                 objects = r.IsDBNull(1) ? "" : r.GetString(1);
             }
+            foreach (System.Reflection.FieldInfo f in typeof(ConstantApp).GetFields())
+                if (f.Name.StartsWith("SESSION_OBJECT_FOR_") && f.Name != "SESSION_OBJECT_FOR_REPORT")
+                    context.Session.Remove((string)f.GetValue(null));
             foreach (string entry in objects.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string[] pair = entry.Split('=');
