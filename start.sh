@@ -18,7 +18,8 @@ wait_port() { for _ in $(seq 1 150); do (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/n
 mono stubs/SqlServer/bin/SqlServer.exe --port "$DB_PORT" --http-port "$RS_PORT" --user valid49 --password valid49-local --db Valid49 \
     --data "$DATA" --schema src/App_Data/Database.sql --reports src/pReport/Rpt > "$RUN/sqlserver.log" 2>&1 &
 pids+=($!)
-DB_SERVER="127.0.0.1,$DB_PORT" fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:"$FCGI_PORT" \
+mkdir -p "$RUN/tmp"  # the host compiles the markup under TMPDIR: one folder a run, so that two runs don't share it
+DB_SERVER="127.0.0.1,$DB_PORT" TMPDIR="$RUN/tmp" fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:"$FCGI_PORT" \
     /logfile="$RUN/fastcgi.log" /loglevels=Standard > "$RUN/fastcgi.out" 2>&1 &
 pids+=($!)
 nginx -c "$RUN/nginx.conf" -p "$RUN" > "$RUN/nginx.out" 2>&1 &

@@ -23,6 +23,8 @@ public class SiteMaster : MasterPage
         ulbl_user.Text = user.Nama;
         if (!Page.IsPostBack && Page is IViewList3)
         {
+            // The hints belong to the data controls of the menu: make them first, as the page itself does on its load.
+            Utility49.ProcessInfo(Context);
             ((IViewList3)Page).AddTooltip(Page, null, Request["id"]);
         }
     }

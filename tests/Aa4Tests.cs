@@ -9,8 +9,11 @@ public class Aa4Tests
     /// <summary>The data rows of a list level ("ugrv_list", "ugrv_list2", "ugrv_list3"), a row's html each.</summary>
     public static List<string> Rows(Page p, string grid)
     {
-        string box = "name=\"ctl00$Main$" + grid + "$ugrv_list$";
-        return p.Html.Split(box).Skip(1).Select(r => r.Substring(0, r.IndexOf("</tr>"))).ToList();
+        int start = p.Html.IndexOf("id=\"ctl00_Main_" + grid + "_ugrv_list\"");
+        if (start < 0)
+            return new List<string>();
+        string table = p.Html.Substring(start, p.Html.IndexOf("</div>", start) - start);
+        return table.Split("<tr").Where(r => r.Contains("<td") && !r.Contains("Page$") && !r.Contains("<table")).ToList();
     }
 
     public static int Row(Page p, string grid, string text)
@@ -28,7 +31,7 @@ public class Aa4Tests
     public static Page Delete(Page p, string grid, string button, params string[] texts)
     {
         foreach (string t in texts)
-            p.Check(Regex.Match(Rows(p, grid)[Row(p, grid, t)], "^(ctl\\d+\\$uchk_delete)").Groups[1].Value.Insert(0, "ctl00$Main$" + grid + "$ugrv_list$"));
+            p.Check(Regex.Match(Rows(p, grid)[Row(p, grid, t)], "name=\"([^\"]+uchk_delete)\"").Groups[1].Value);
         return p.Click(button);
     }
 

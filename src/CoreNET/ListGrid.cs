@@ -36,3 +36,30 @@ namespace CoreNET.Common.UI
         }
     }
 }
+
+namespace CoreNET.Common.UI
+{
+    /// <summary>
+    /// The tree of the tree entry: its TreeNodeCheckChanged is raised for the boxes that the user changed, and not
+    /// again for the nodes that a handler checks (this host's TreeNode raises it on every change of Checked).
+    /// </summary>
+    public class CheckTree : TreeView
+    {
+        private bool raising;
+
+        protected override void OnTreeNodeCheckChanged(TreeNodeEventArgs e)
+        {
+            if (raising)
+                return;
+            raising = true;
+            try
+            {
+                base.OnTreeNodeCheckChanged(e);
+            }
+            finally
+            {
+                raising = false;
+            }
+        }
+    }
+}

@@ -6,13 +6,12 @@
             window.showModalDialog = function (url, name) { return window.open(url, name, 'width=800,height=600,scrollbars=1,resizable=1'); };
         function closeLookUp() { window.close(); }
         function confirmHapus() { return confirm('Hapus data ini?'); }
-        // A tree's check box checks or clears the boxes of the nodes below it.
+        // A tree's check box checks or clears the boxes of the nodes below it (the host renders them in the element
+        // whose id is the box's name without "cs_").
         function OnCheckBoxCheckChanged(evt) {
             var box = evt.target || evt.srcElement;
-            if (box.type != 'checkbox') return;
-            var table = box; while (table.tagName != 'TABLE') table = table.parentNode;
-            var children = document.getElementById(table.id.replace(/t(\d+)$/, 'n$1') + 'Nodes');
-            if (children) { var boxes = children.getElementsByTagName('input'); for (var i = 0; i < boxes.length; i++) if (boxes[i].type == 'checkbox') boxes[i].checked = box.checked; }
+            var children = box.type == 'checkbox' && document.getElementById(box.name.replace('_cs_', '_'));
+            if (children) { var boxes = children.getElementsByTagName('input'); for (var i = 0; i < boxes.length; i++) boxes[i].checked = box.checked; }
         }
         // The box beside a list's Hapus button checks the delete boxes of its rows (arrays CheckBoxIDs1..3).
         function checkAll(box, ids) {
@@ -145,7 +144,7 @@
                 </core:ListGrid>
             </asp:Panel>
             <asp:Panel ID="upnl_Tree" runat="server">
-                <asp:TreeView ID="utree_lookup" runat="server" OnTreeNodeCheckChanged="TreeNodeCheckChanged" OnSelectedNodeChanged="SelectedNodeChanged" />
+                <core:CheckTree ID="utree_lookup" runat="server" OnTreeNodeCheckChanged="TreeNodeCheckChanged" OnSelectedNodeChanged="SelectedNodeChanged" />
             </asp:Panel>
             <asp:ImageButton ID="ubtn_Save" runat="server" AlternateText="Simpan" OnClick="ubtn_Save_Click" />
             <asp:ImageButton ID="ubtn_Cancel" runat="server" AlternateText="Batal" OnClick="ubtn_Cancel_Click" CausesValidation="false" />
@@ -172,7 +171,7 @@
                 </core:ListGrid>
             </asp:Panel>
             <asp:Panel ID="upnl_Tree2" runat="server">
-                <asp:TreeView ID="utree_lookup2" runat="server" OnTreeNodeCheckChanged="TreeNodeCheckChanged" OnSelectedNodeChanged="SelectedNodeChanged" />
+                <core:CheckTree ID="utree_lookup2" runat="server" OnTreeNodeCheckChanged="TreeNodeCheckChanged" OnSelectedNodeChanged="SelectedNodeChanged" />
             </asp:Panel>
             <asp:ImageButton ID="ubtn_Save2" runat="server" AlternateText="Simpan" OnClick="ubtn_Save_Click" />
             <asp:ImageButton ID="ubtn_Cancel2" runat="server" AlternateText="Batal" OnClick="ubtn_Cancel_Click" CausesValidation="false" />
@@ -199,7 +198,7 @@
                 </core:ListGrid>
             </asp:Panel>
             <asp:Panel ID="upnl_Tree3" runat="server">
-                <asp:TreeView ID="utree_lookup3" runat="server" OnTreeNodeCheckChanged="TreeNodeCheckChanged" OnSelectedNodeChanged="SelectedNodeChanged" />
+                <core:CheckTree ID="utree_lookup3" runat="server" OnTreeNodeCheckChanged="TreeNodeCheckChanged" OnSelectedNodeChanged="SelectedNodeChanged" />
             </asp:Panel>
             <asp:ImageButton ID="ubtn_Save3" runat="server" AlternateText="Simpan" OnClick="ubtn_Save_Click" />
             <asp:ImageButton ID="ubtn_Cancel3" runat="server" AlternateText="Batal" OnClick="ubtn_Cancel_Click" CausesValidation="false" />
