@@ -73,7 +73,8 @@ namespace CoreNET.Common.BO
             pi.SetValue(this, value, null);
         }
 
-        private string Where(List<object> parameters, IEnumerable<KeyValuePair<string, object>> conditions)
+        /// <summary>The WHERE clause of the conditions (column = value), their parameters added to the list.</summary>
+        protected string Where(List<object> parameters, IEnumerable<KeyValuePair<string, object>> conditions)
         {
             string where = "";
             foreach (KeyValuePair<string, object> c in conditions)

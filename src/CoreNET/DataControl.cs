@@ -57,13 +57,7 @@ namespace CoreNET.Common.Base
             if (key == "")
             {
                 List<object> p = new List<object>();
-                string where = "";
-                foreach (KeyValuePair<string, object> c in Filter)
-                {
-                    where += (where == "" ? " WHERE " : " AND ") + c.Key.ToUpperInvariant() + " = @f" + p.Count;
-                    p.Add("@f" + p.Count);
-                    p.Add(c.Value);
-                }
+                string where = Where(p, Filter);
                 object max;
                 using (SqlConnection cn = Connect())
                     max = Command(cn, "SELECT MAX(" + last.ToUpperInvariant() + ") FROM " + TableName + where, p.ToArray()).ExecuteScalar();

@@ -50,7 +50,7 @@ namespace CoreNET.Common.UI
             return err.Message;
         }
 
-        public static string JsString(string s)
+        private static string JsString(string s)
         {
             return "'" + HttpUtility.JavaScriptStringEncode(s ?? "") + "'";
         }
