@@ -48,12 +48,18 @@ namespace CoreNET.Common.Base
             return KeyFields;
         }
 
+        /// <summary>The values this object gives a new row: the filter of its list.</summary>
+        public void SetDefaults()
+        {
+            foreach (string f in DataFields)
+                Set(f, Filter.ContainsKey(f) ? Filter[f] : null);
+        }
+
         /// <summary>Inserts a row under the filter with the given key, or the next free number when it is empty.</summary>
         public void Insert(string key)
         {
             string last = KeyFields[KeyFields.Length - 1];
-            foreach (string f in DataFields)
-                Set(f, Filter.ContainsKey(f) ? Filter[f] : null);
+            SetDefaults();
             if (key == "")
             {
                 List<object> p = new List<object>();
@@ -161,13 +167,6 @@ namespace CoreNET.Common.Base
                 if (Filter.ContainsKey(k) && Filter[k] != null)
                     return true;
             return FilterKeys.Length == 0;
-        }
-
-        /// <summary>The values this object gives a new row: the filter of its list.</summary>
-        public void SetDefaults()
-        {
-            foreach (string f in DataFields)
-                Set(f, Filter.ContainsKey(f) ? Filter[f] : null);
         }
 
         public string UrlRpt
