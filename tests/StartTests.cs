@@ -35,6 +35,7 @@ public class StartTests
         Assert.Equal("/pPage/pPage_Default.aspx", page.Url.AbsolutePath);
         Assert.Equal("?name=LapRekening&id=14", page.Url.Query);
         Assert.Contains("/ReportServer?/LapRekening&amp;rs:Command=Render", page.Html);
+        Assert.Equal(200, b.Get("/pPage/pPageRedirector.aspx?id=999").Status);
     }
 
     [Fact]

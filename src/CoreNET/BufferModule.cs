@@ -35,7 +35,8 @@ namespace CoreNET.Common.UI
             public override void Close()
             {
                 byte[] all = ToArray();
-                output.Write(all, 0, all.Length);
+                if (all.Length > 0)
+                    output.Write(all, 0, all.Length);
                 output.Close();
                 base.Close();
             }
