@@ -89,6 +89,7 @@ public class Aa4Tests
         var unit = Node(level3, "utree_filter2", "Dinas Kesehatan");
         Assert.Equal("Dinas Kesehatan", unit.Text("ulbl_treefilter2"));
         Assert.Equal("02", Texts(unit, "ugrv_list2"));
+        Assert.DoesNotContain("alert('')", unit.Html);
     }
 
     [Fact]

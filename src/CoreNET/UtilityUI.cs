@@ -37,9 +37,11 @@ namespace CoreNET.Common.UI
             AddMessage(page, GetExceptionMessage(err));
         }
 
-        /// <summary>Shows the message in an alert when the page opens.</summary>
+        /// <summary>Shows the message in an alert when the page opens; an empty message shows none.</summary>
         public static void AddMessage(Page page, string message)
         {
+            if (string.IsNullOrEmpty(message))
+                return;
             string key = "Message" + page.Items.Count;
             page.Items[key] = message;
             page.ClientScript.RegisterStartupScript(typeof(UtilityUI), key, "alert(" + JsString(message) + ");", true);
