@@ -37,6 +37,10 @@ public class ReportTests
         Assert.Contains("Tipe: 2, Tanggal: 01/02/2026", pdf);
         Assert.Contains("4.1.01 | Pajak Daerah", pdf);
         Assert.DoesNotContain("Kas di Kas Daerah", pdf);
+        var open = Regex.Match(r.Html, "id=\"ulink_file\"[^>]*&quot;(\\.\\./Temp/[^&]+)&quot;");
+        var opened = b.Post(new Uri(r.Url, open.Groups[1].Value).ToString(), new Dictionary<string, string>());
+        Assert.Equal(200, opened.Status);
+        Assert.StartsWith("%PDF", opened.Html);
     }
 
     [Fact]
