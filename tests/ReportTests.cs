@@ -58,12 +58,20 @@ public class ReportTests
     [Fact]
     public void AllShowsTheRowsInTheViewer()
     {
+        string other = Path.Combine(Browser.Root, "Temp/LapAnggaran.rpt-budi.pdf");
+        System.IO.File.WriteAllText(other, "%PDF");
         var crv = Open(12).Set("ctl01$uddl_value", "ALL").Click("ubtn_Print");
         Assert.StartsWith("pDefault.aspx?svr=", Frame(crv));
         Assert.Contains("<td>1.3.01</td><td>Tanah</td>", b.Get("/pPage/" + Frame(crv)).Html);
         var viewer = b.Menu(11).Set("ctl01$uddl_value", "ALL").Set("ctl02$uddl_value", "4").Click("ubtn_Print");
         Assert.Equal("/pPage/pDefault.aspx", viewer.Url.AbsolutePath);
         Assert.Contains("<td>6.1.01</td><td>Penggunaan SiLPA</td>", viewer.Html);
+        Assert.True(System.IO.File.Exists(other));
+        b.Menu(13);
+        var budget = b.Get("/pPage/_pPageReport.aspx?name=LapAnggaran&id=13&graph=1").Set("ctl01$uddl_value", "ALL").Click("ubtn_Print");
+        foreach (var src in new[] { Frame(crv), Frame(b.Menu(10).Set("ctl01$uddl_value", "ALL").Click("ubtn_Print")), Frame(budget) })
+            Assert.DoesNotContain("pwd=", src);
+        System.IO.File.Delete(other);
     }
 
     [Fact]
@@ -147,5 +155,7 @@ public class EximTests
         Assert.True(sent.Has("id=\"upnl_link\""));
         Assert.StartsWith("SQLite format 3", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(backup), 0, 15));
         Assert.False(sent.Click("ubtn_reset").Has("id=\"upnl_link\""));
+        var failed = b.Get("/pPage/PageExim.aspx?name=KirimMaster").Click("ubtn_exec");
+        Assert.DoesNotContain("berhasil", failed.Html);
     }
 }

@@ -286,7 +286,7 @@ public class pPageReport1x : Page, IViewList, IRequiresSessionState {
             elapsed = DateTime.Now.Ticks - elapsed;
             ulbl_Error.Text = "Menampilkan report berhasil dalam waktu " + (elapsed / 10000000L) + " detik!";
             string fileUrl = "../Temp/" + reportFile + "-" + userId + extension + "?id=";
-            string script = "window.open('" + fileUrl + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
+            string script = "window.open('" + HttpUtility.JavaScriptStringEncode(fileUrl) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", script, true);
             ulink_file.PostBackUrl = fileUrl;
         } else if (outputType.Equals("ALL")) {
@@ -296,13 +296,11 @@ public class pPageReport1x : Page, IViewList, IRequiresSessionState {
             string query;
             if (Page.Request["graph"] == "0" || Page.Request["graph"] == "" || Page.Request["graph"] == null) {
                 viewerUrl = ConfigurationManager.AppSettings["ReportViewer"];
-                query = "?svr=[SVR]&db=[DB]&uid=[UID]&pwd=[PWD]&rpt=[RPT]&par=[PAR]";
-                query = query.Replace("[SVR]", (string)Session[ConstantApp.SESSION_SERVER]);
-                query = query.Replace("[DB]", (string)Session[ConstantApp.SESSION_DB]);
-                query = query.Replace("[UID]", CRConnectionInfo.GetUID());
-                query = query.Replace("[PWD]", CRConnectionInfo.GetPWD());
-                query = query.Replace("[RPT]", reportPath);
-                query = query.Replace("[PAR]", parameterText);
+                query = "?svr=[SVR]&db=[DB]&rpt=[RPT]&par=[PAR]";
+                query = query.Replace("[SVR]", HttpUtility.UrlEncode((string)Session[ConstantApp.SESSION_SERVER]));
+                query = query.Replace("[DB]", HttpUtility.UrlEncode((string)Session[ConstantApp.SESSION_DB]));
+                query = query.Replace("[RPT]", HttpUtility.UrlEncode(reportPath));
+                query = query.Replace("[PAR]", HttpUtility.UrlEncode(parameterText));
             } else {
                 viewerUrl = ConfigurationManager.AppSettings["ReportServer"];
                 query = reportName + "&rs:Command=Render";
@@ -319,7 +317,7 @@ public class pPageReport1x : Page, IViewList, IRequiresSessionState {
         foreach (FileInfo file in files) {
             WebuserControl user = (WebuserControl)Session["DataUser"];
             string userId = user.Userid.Trim();
-            if (file.Name.Contains(userId)) {
+            if (Path.GetFileNameWithoutExtension(file.Name).EndsWith("-" + userId)) {
                 File.Delete(file.FullName);
             }
         }

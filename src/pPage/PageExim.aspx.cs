@@ -142,7 +142,7 @@ public class pPageExim : Page, IViewList, IRequiresSessionState {
                 object value = DC.GetValue(name);
             }
             try {
-                DeleteFile();
+                DeleteFile(namabak);
             }
             catch (Exception) { }
             Transfer();
@@ -196,24 +196,27 @@ public class pPageExim : Page, IViewList, IRequiresSessionState {
             }
             Console.WriteLine("Command complete. Affected {0} rows.", cmd.EndExecuteNonQuery(result));
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            UtilityUI.AddMessage(Page, err);
+            throw;
         }
         finally
         {
             cn.Close();
+            cmd.Dispose();
         }
     }
 
-    public void DeleteFile() {
+    public void DeleteFile(string namabak) {
         var directoryInfo = new DirectoryInfo(Server.MapPath("../Temp/"));
 
         FileInfo[] items = directoryInfo.GetFiles();
 
         foreach (FileInfo file in items) {
 
-            File.Delete(file.FullName);
+            if (file.Name == namabak) {
+                File.Delete(file.FullName);
+            }
 
         }
     }

@@ -207,7 +207,7 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
 
         string appPathtmp = "";
         try {
-            DeleteFile();
+            DeleteFile(namaRpt);
         } catch (Exception) {}
 
         if (type.Equals("PDF")) {
@@ -222,7 +222,7 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
             UtilityUI.ShowError(err, ulbl_Error);
             ulbl_Error.Text = "Menampilkan report berhasil!";
             var nemnemtmp = "../Temp/" + namaRpt + ".pdf?id=";
-            var JsOpenTmp = "window.open('" + nemnemtmp +
+            var JsOpenTmp = "window.open('" + HttpUtility.JavaScriptStringEncode(nemnemtmp) +
                             "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", JsOpenTmp, true);
             ulink_file.PostBackUrl = nemnemtmp;
@@ -242,7 +242,7 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
             UtilityUI.ShowError(err, ulbl_Error);
             ulbl_Error.Text = "Menampilkan report berhasil!";
             var nemnemtmp = "../Temp/" + namaRpt + ".xls?id=";
-            var JsOpenTmp = "window.open('" + nemnemtmp +
+            var JsOpenTmp = "window.open('" + HttpUtility.JavaScriptStringEncode(nemnemtmp) +
                             "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", JsOpenTmp, true);
             ulink_file.PostBackUrl = nemnemtmp;
@@ -262,7 +262,7 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
             UtilityUI.ShowError(err, ulbl_Error);
             ulbl_Error.Text = "Menampilkan report berhasil!";
             var nemnemtmp = "../Temp/" + namaRpt + ".doc?id=";
-            var JsOpenTmp = "window.open('" + nemnemtmp +
+            var JsOpenTmp = "window.open('" + HttpUtility.JavaScriptStringEncode(nemnemtmp) +
                             "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", JsOpenTmp, true);
             ulink_file.PostBackUrl = nemnemtmp;
@@ -276,12 +276,12 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
             rdoc.SaveMReport(tmppath);
             string rptviewer = ConfigurationManager.AppSettings["ReportViewer"];
             string param = "?svr=[SVR]&db=[DB]&uid=[UID]&pwd=[PWD]&rpt=[RPT]&par=[PAR]";
-            param = param.Replace("[SVR]", (string) Session[ConstantApp.SESSION_SERVER]);
-            param = param.Replace("[DB]", (string) Session[ConstantApp.SESSION_DB]);
+            param = param.Replace("[SVR]", HttpUtility.UrlEncode((string) Session[ConstantApp.SESSION_SERVER]));
+            param = param.Replace("[DB]", HttpUtility.UrlEncode((string) Session[ConstantApp.SESSION_DB]));
             CRConnectionInfo.GetUID();
             CRConnectionInfo.GetPWD();
-            param = param.Replace("[RPT]", AppPathRpt);
-            param = param.Replace("[PAR]", par);
+            param = param.Replace("[RPT]", HttpUtility.UrlEncode(AppPathRpt));
+            param = param.Replace("[PAR]", HttpUtility.UrlEncode(par));
 
             rptviewer = rptviewer + param;
             Response.Redirect(rptviewer);
@@ -299,11 +299,14 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
         return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
     }
 
-    public void DeleteFile() {
+    public void DeleteFile(string namaRpt) {
         var directoryInfo = new DirectoryInfo(Server.MapPath("../Temp/"));
         FileInfo[] items = directoryInfo.GetFiles();
         foreach (FileInfo file in items) {
-            File.Delete(file.FullName);
+            string name = Path.GetFileNameWithoutExtension(file.Name);
+            if (name == namaRpt || name + ".rpt" == namaRpt) {
+                File.Delete(file.FullName);
+            }
         }
     }
 

@@ -322,7 +322,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
              String nmFilePdf = "../Temp/" + fulln + "-" + iduser + ".pdf";
              String namaPar = "?id=";
              
-             String filePdf = "window.open('" + nmFilePdf + namaPar + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
+             String filePdf = "window.open('" + HttpUtility.JavaScriptStringEncode(nmFilePdf + namaPar) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
            
              
              this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", filePdf, true);
@@ -365,7 +365,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
 
             String namaPar = "?id=";
 
-            String filePdf = "window.open('" + nmFilePdf + namaPar + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
+            String filePdf = "window.open('" + HttpUtility.JavaScriptStringEncode(nmFilePdf + namaPar) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
 
 
             this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", filePdf, true);
@@ -406,7 +406,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
 
             String namaPar = "?id=";
 
-            String filePdf = "window.open('" + nmFilePdf + namaPar + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
+            String filePdf = "window.open('" + HttpUtility.JavaScriptStringEncode(nmFilePdf + namaPar) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
 
 
             this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", filePdf, true);
@@ -428,13 +428,11 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
             if (this.Page.Request["graph"] == "1" || this.Page.Request["graph"] == "")
             {//jika path dotnet
                 url = ConfigurationManager.AppSettings["ReportViewer"];
-                param = "?svr=[SVR]&db=[DB]&uid=[UID]&pwd=[PWD]&rpt=[RPT]&par=[PAR]";
-                param = param.Replace("[SVR]", (String)Session[ConstantApp.SESSION_SERVER]);
-                param = param.Replace("[DB]", (String)Session[ConstantApp.SESSION_DB]);
-                param = param.Replace("[UID]", CRConnectionInfo.GetUID());
-                param = param.Replace("[PWD]", CRConnectionInfo.GetPWD());
-                param = param.Replace("[RPT]", path);
-                param = param.Replace("[PAR]", idPar);
+                param = "?svr=[SVR]&db=[DB]&rpt=[RPT]&par=[PAR]";
+                param = param.Replace("[SVR]", HttpUtility.UrlEncode((String)Session[ConstantApp.SESSION_SERVER]));
+                param = param.Replace("[DB]", HttpUtility.UrlEncode((String)Session[ConstantApp.SESSION_DB]));
+                param = param.Replace("[RPT]", HttpUtility.UrlEncode(path));
+                param = param.Replace("[PAR]", HttpUtility.UrlEncode(idPar));
                 
             }
             else
@@ -467,7 +465,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
             Talteno.Valid49.BO.WebuserControl wcUser = (Talteno.Valid49.BO.WebuserControl)Session["DataUser"];
             String iduser = wcUser.Userid.Trim();
 
-            if (file.Name.Contains(iduser))
+            if (System.IO.Path.GetFileNameWithoutExtension(file.Name).EndsWith("-" + iduser))
             {
                 System.IO.File.Delete(file.FullName);
             }

@@ -244,7 +244,7 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
         //Delete temp file
         try
         {
-            DeleteFile();
+            DeleteFile(rpt_name);
         }
         catch (Exception ){}
 
@@ -331,14 +331,12 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
             
             String urlRpt = System.Configuration.ConfigurationManager.AppSettings["ReportViewer"];
 
-            String sqlVar = "?svr=[SVR]&db=[DB]&uid=[UID]&pwd=[PWD]&rpt=[RPT]&par=[PAR]";
+            String sqlVar = "?svr=[SVR]&db=[DB]&rpt=[RPT]&par=[PAR]";
 
-            sqlVar = sqlVar.Replace("[SVR]", (String)this.Session[ConstantApp.SESSION_SERVER]);
-            sqlVar = sqlVar.Replace("[DB]", (String)this.Session[ConstantApp.SESSION_DB]);
-            sqlVar = sqlVar.Replace("[UID]", CRConnectionInfo.GetUID());
-            sqlVar = sqlVar.Replace("[PWD]", CRConnectionInfo.GetPWD());
-            sqlVar = sqlVar.Replace("[RPT]", rpt_path);
-            sqlVar = sqlVar.Replace("[PAR]", par);
+            sqlVar = sqlVar.Replace("[SVR]", HttpUtility.UrlEncode((String)this.Session[ConstantApp.SESSION_SERVER]));
+            sqlVar = sqlVar.Replace("[DB]", HttpUtility.UrlEncode((String)this.Session[ConstantApp.SESSION_DB]));
+            sqlVar = sqlVar.Replace("[RPT]", HttpUtility.UrlEncode(rpt_path));
+            sqlVar = sqlVar.Replace("[PAR]", HttpUtility.UrlEncode(par));
 
             urlRpt += sqlVar;
 
@@ -368,13 +366,15 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
         return sb.ToString();
     }
 
-    public void DeleteFile()
+    public void DeleteFile(String rpt_name)
     {
         DirectoryInfo objDirectory = new DirectoryInfo(Server.MapPath("../Temp/"));
         FileInfo[] objFile = objDirectory.GetFiles();
         foreach (FileInfo objTemp in objFile)
         {
-            File.Delete(objTemp.FullName);
+            String name = Path.GetFileNameWithoutExtension(objTemp.Name);
+            if (name == rpt_name || name + ".rpt" == rpt_name)
+                File.Delete(objTemp.FullName);
         }
     }
 
