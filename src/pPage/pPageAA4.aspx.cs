@@ -1133,7 +1133,7 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
             {
                 string errMessages = UtilityUI.GetExceptionMessage(err);
                 errMessages = errMessages.Replace("\r", "").Replace("\n", "").Replace("\"", "'");
-                string JS = "alert(\"" + string.Format(errMessages) + "\")";
+                string JS = "alert(\"" + errMessages + "\")";
                 Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupError", JS, true);
             }
             return; //tidak ubahan / pengecualian
@@ -1161,7 +1161,7 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
                         if (gdv.AllowPaging)
                         {
                             pgSize = index / gdv.PageSize;
-                            index = index % 5;
+                            index = index % gdv.PageSize;
                             gdv.PageIndex = pgSize;
                         }
                         GridViewCommandEventArgs ge = new GridViewCommandEventArgs(gdv, new CommandEventArgs("Select", index.ToString()));
@@ -1179,7 +1179,7 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
                         if (gdv.AllowPaging)
                         {
                             pgSize = index / gdv.PageSize;
-                            index = index % 5;
+                            index = index % gdv.PageSize;
                             gdv.PageIndex = pgSize;
                         }
                         GridViewCommandEventArgs ge = new GridViewCommandEventArgs(gdv, new CommandEventArgs("Select", index.ToString()));
@@ -1806,7 +1806,7 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
                 {
                     this.upnl_Tree2.Visible = true;
                 }
-                upnl_Lookup2.Visible = !upnl_Entry2.Visible;
+                upnl_Lookup2.Visible = !upnl_Entry2.Visible && !upnl_Tree2.Visible;
                 this.PnlFindLookup2.Visible = upnl_Lookup2.Visible || upnl_Tree2.Visible;
 
                 string[] titles = this.GetBasePage2().GetViewListProperties().TitleLinks;
@@ -1997,7 +1997,7 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
             String hint = Hints.GetHint(this.GetDataControl(), ctrl.ID, menuid);
             if (GetDataControl2() != null)
             {
-                if (ctrl == GetGrvList2() || ctrl.ID[ctrl.ID.Length - 1] == '2' || ctrl == ubtn_Neraca2 || ctrl == ubtn_Pendapatan2 || ctrl == ubtn_Belanja2 || ctrl == ubtn_Pembiayaan2)
+                if (ctrl == GetGrvList2() || (ctrl.ID != null && ctrl.ID[ctrl.ID.Length - 1] == '2') || ctrl == ubtn_Neraca2 || ctrl == ubtn_Pendapatan2 || ctrl == ubtn_Belanja2 || ctrl == ubtn_Pembiayaan2)
                 {
                     hint = Hints.GetHint(this.GetDataControl2(), ctrl.ID, menuid);
                 }

@@ -28,7 +28,7 @@ public partial class pPage_Default : System.Web.UI.Page, System.Web.SessionState
         if (!this.Page.IsPostBack)
         {
             String impCode = ConfigurationManager.AppSettings["ReportServer"];
-            String url = this.Page.Request["name"].Replace(" ", "+") + "&rs:Command=Render";
+            String url = (this.Page.Request["name"] ?? "").Replace(" ", "+") + "&rs:Command=Render";
             impCode += url;
             this.ifrm.Attributes["src"] = impCode;
         }
