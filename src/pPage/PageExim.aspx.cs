@@ -196,10 +196,6 @@ public class pPageExim : Page, IViewList, IRequiresSessionState {
             }
             Console.WriteLine("Command complete. Affected {0} rows.", cmd.EndExecuteNonQuery(result));
         }
-        catch (Exception)
-        {
-            throw;
-        }
         finally
         {
             cn.Close();
