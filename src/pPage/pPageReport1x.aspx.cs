@@ -326,16 +326,4 @@ public class pPageReport1x : Page, IViewList, IRequiresSessionState {
     protected void ulink_file_Click(object sender, EventArgs e) {
     }
 }
-
-/// <summary>
-///pPageRedirector 的主控制项
-///</summary>
-public class pPageRedirector : Page, IRequiresSessionState {
-
-    protected void Page_Load(object sender, EventArgs e) {
-        if (!Page.IsPostBack) {
-            Utility49.ProcessInfo(HttpContext.Current, Request["id"]);
-        }
-    }
-}
 #pragma warning restore 1591
