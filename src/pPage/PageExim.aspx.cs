@@ -23,10 +23,6 @@ using Microsoft.Web.UI;
 
 using ASP;
 
-#region
-
-#endregion
-
 public class pPageExim : Page, IViewList, IRequiresSessionState {
     protected Label ulbl_title_filter;
     protected Ascx_FormEntry ugrv_filter;
@@ -226,10 +222,9 @@ public class pPageExim : Page, IViewList, IRequiresSessionState {
     {
         try {
             string tmppath = "";
-            var nemnemtmp = "../Temp/"+tmppath;
-            var JsOpenTmp = nemnemtmp;
-            Response.Redirect(nemnemtmp);
-            Page.ClientScript.RegisterClientScriptBlock(sender.GetType(),"PopupReport", JsOpenTmp, true);
+            var fileUrl = "../Temp/"+tmppath;
+            Response.Redirect(fileUrl);
+            Page.ClientScript.RegisterClientScriptBlock(sender.GetType(),"PopupReport", fileUrl, true);
         }
         catch (Exception err)
         {

@@ -221,11 +221,11 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
             GC.Collect();
             UtilityUI.ShowError(err, ulbl_Error);
             ulbl_Error.Text = "Menampilkan report berhasil!";
-            var nemnemtmp = "../Temp/" + namaRpt + ".pdf?id=";
-            var JsOpenTmp = "window.open('" + HttpUtility.JavaScriptStringEncode(nemnemtmp) +
+            var fileUrl = "../Temp/" + namaRpt + ".pdf?id=";
+            var JsOpenTmp = "window.open('" + HttpUtility.JavaScriptStringEncode(fileUrl) +
                             "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", JsOpenTmp, true);
-            ulink_file.PostBackUrl = nemnemtmp;
+            ulink_file.PostBackUrl = fileUrl;
             return;
         }
         if (type.Equals("XLS")) {
@@ -241,11 +241,11 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
             GC.Collect();
             UtilityUI.ShowError(err, ulbl_Error);
             ulbl_Error.Text = "Menampilkan report berhasil!";
-            var nemnemtmp = "../Temp/" + namaRpt + ".xls?id=";
-            var JsOpenTmp = "window.open('" + HttpUtility.JavaScriptStringEncode(nemnemtmp) +
+            var fileUrl = "../Temp/" + namaRpt + ".xls?id=";
+            var JsOpenTmp = "window.open('" + HttpUtility.JavaScriptStringEncode(fileUrl) +
                             "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", JsOpenTmp, true);
-            ulink_file.PostBackUrl = nemnemtmp;
+            ulink_file.PostBackUrl = fileUrl;
 
 
             return;
@@ -261,19 +261,19 @@ public class pPageReport1 : Page, IRequiresSessionState, IViewList {
             GC.Collect();
             UtilityUI.ShowError(err, ulbl_Error);
             ulbl_Error.Text = "Menampilkan report berhasil!";
-            var nemnemtmp = "../Temp/" + namaRpt + ".doc?id=";
-            var JsOpenTmp = "window.open('" + HttpUtility.JavaScriptStringEncode(nemnemtmp) +
+            var fileUrl = "../Temp/" + namaRpt + ".doc?id=";
+            var JsOpenTmp = "window.open('" + HttpUtility.JavaScriptStringEncode(fileUrl) +
                             "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", JsOpenTmp, true);
-            ulink_file.PostBackUrl = nemnemtmp;
+            ulink_file.PostBackUrl = fileUrl;
 
             return;
         }
         if (type.Equals("ALL")) {
             //view report di browser
             Session["REPORTDOC"] = rdoc;
-            string tmppath = ConfigurationManager.AppSettings["MReportFile"];
-            rdoc.SaveMReport(tmppath);
+            string mreportFile = ConfigurationManager.AppSettings["MReportFile"];
+            rdoc.SaveMReport(mreportFile);
             string rptviewer = ConfigurationManager.AppSettings["ReportViewer"];
             string param = "?svr=[SVR]&db=[DB]&uid=[UID]&pwd=[PWD]&rpt=[RPT]&par=[PAR]";
             param = param.Replace("[SVR]", HttpUtility.UrlEncode((string) Session[ConstantApp.SESSION_SERVER]));

@@ -67,7 +67,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
             
             if (err != null)
             {
-                UtilityUI.AddMessage((Page)this.Page, err);
+                UtilityUI.AddMessage(this.Page, err);
                 return;
             }
 
@@ -165,7 +165,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
 
 
         ulbl_Error.Text = "Sedang mencetak ....!";
-        GridView ugrv_filter = GetGrvFilter();
+        GridView gfilter = GetGrvFilter();
         Exception err = null;
         IDataControl dc = GetDataControl();
         string sufix = (string)dc.GetType().GetProperty("Sufix").GetValue(dc, null);
@@ -245,7 +245,7 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
                 DateTime dtpar = (DateTime)val;
                 val = dtpar.ToString("dd/MM/yyyy");
             }
-            if (prmSplit.Length > 3 && prmSplit[3].ToString() != "")
+            if (prmSplit.Length > 3 && prmSplit[3] != "")
             {
                 rptDoc.SetParameterValue("@" + prmName, val, prmSplit[3]);
             }
@@ -267,9 +267,9 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
         Response.ClearContent();
         Response.ClearHeaders();
 
-        string name = (string)ugrv_filter.DataKeys[0].Values["Name"];
+        string name = (string)gfilter.DataKeys[0].Values["Name"];
         string typereport = (string)dc.GetValue(name);
-        string ekstension = "";
+        string exportPath = "";
 
         Talteno.Valid49.BO.WebuserControl wcUser = (Talteno.Valid49.BO.WebuserControl)Session["DataUser"];
         String iduser = wcUser.Userid.Trim();
@@ -286,9 +286,9 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
 
         if (typereport.Equals("PDF"))
         {
-            ekstension = MapPath("~/Temp/" + fulln + "-" + iduser + ".pdf");//ekstension ini untuk menggenerate ke type file
+            exportPath = MapPath("~/Temp/" + fulln + "-" + iduser + ".pdf");//exportPath ini untuk menggenerate ke type file
 
-            rptDoc.ExportToDisk(ExportFormatType.PortableDocFormat, ekstension);
+            rptDoc.ExportToDisk(ExportFormatType.PortableDocFormat, exportPath);
             try
             {
                 rptDoc.Export();
@@ -316,24 +316,24 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
 
              totalTick = secondTick - firstTick;
 
-             ulbl_Error.Text = "Menampilkan report berhasil dalam waktu " + (totalTick / 10000000) + " detik!";
+             ulbl_Error.Text = "Menampilkan report berhasil dalam waktu " + (totalTick / TimeSpan.TicksPerSecond) + " detik!";
 
 
-             String nmFilePdf = "../Temp/" + fulln + "-" + iduser + ".pdf";
+             String nmFile = "../Temp/" + fulln + "-" + iduser + ".pdf";
              String namaPar = "?id=";
              
-             String filePdf = "window.open('" + HttpUtility.JavaScriptStringEncode(nmFilePdf + namaPar) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
+             String script = "window.open('" + HttpUtility.JavaScriptStringEncode(nmFile + namaPar) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
            
              
-             this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", filePdf, true);
-             this.ulink_file.PostBackUrl = nmFilePdf + namaPar;
+             this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", script, true);
+             this.ulink_file.PostBackUrl = nmFile + namaPar;
 
             #endregion
         }
         else if (typereport.Equals("XLS"))
         {
-            ekstension = MapPath("~/Temp/" + fulln + "-" + iduser + ".xls");//ekstension ini untuk menggenerate ke type file
-            rptDoc.ExportToDisk(ExportFormatType.Excel, ekstension);//ExportFormatType untuk mengatur ke type file yang di inginkan. ReportDocument di gunakan agar bisa mengelola report di subreport
+            exportPath = MapPath("~/Temp/" + fulln + "-" + iduser + ".xls");//exportPath ini untuk menggenerate ke type file
+            rptDoc.ExportToDisk(ExportFormatType.Excel, exportPath);//ExportFormatType untuk mengatur ke type file yang di inginkan. ReportDocument di gunakan agar bisa mengelola report di subreport
 
             try
             {
@@ -358,25 +358,25 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
 
             totalTick = secondTick - firstTick;
 
-            ulbl_Error.Text = "Menampilkan report berhasil dalam waktu " + (totalTick / 10000000) + " detik!";
+            ulbl_Error.Text = "Menampilkan report berhasil dalam waktu " + (totalTick / TimeSpan.TicksPerSecond) + " detik!";
 
 
-            String nmFilePdf = "../Temp/" + fulln + "-" + iduser + ".xls";
+            String nmFile = "../Temp/" + fulln + "-" + iduser + ".xls";
 
             String namaPar = "?id=";
 
-            String filePdf = "window.open('" + HttpUtility.JavaScriptStringEncode(nmFilePdf + namaPar) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
+            String script = "window.open('" + HttpUtility.JavaScriptStringEncode(nmFile + namaPar) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
 
 
-            this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", filePdf, true);
-            this.ulink_file.PostBackUrl = nmFilePdf + namaPar;
+            this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", script, true);
+            this.ulink_file.PostBackUrl = nmFile + namaPar;
 
             #endregion
         }
         else if (typereport.Equals("DOC"))
         {
-            ekstension = MapPath("~/Temp/" + fulln + "-" + iduser + ".doc");//ekstension ini untuk menggenerate ke type file
-            rptDoc.ExportToDisk(ExportFormatType.WordForWindows, ekstension);
+            exportPath = MapPath("~/Temp/" + fulln + "-" + iduser + ".doc");//exportPath ini untuk menggenerate ke type file
+            rptDoc.ExportToDisk(ExportFormatType.WordForWindows, exportPath);
             try
             {
                 rptDoc.Export();
@@ -400,17 +400,17 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
 
             totalTick = secondTick - firstTick;
 
-            ulbl_Error.Text = "Menampilkan report berhasil dalam waktu " + (totalTick / 10000000) + " detik!";
+            ulbl_Error.Text = "Menampilkan report berhasil dalam waktu " + (totalTick / TimeSpan.TicksPerSecond) + " detik!";
 
-            String nmFilePdf = "../Temp/" + fulln + "-" + iduser + ".doc";
+            String nmFile = "../Temp/" + fulln + "-" + iduser + ".doc";
 
             String namaPar = "?id=";
 
-            String filePdf = "window.open('" + HttpUtility.JavaScriptStringEncode(nmFilePdf + namaPar) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
+            String script = "window.open('" + HttpUtility.JavaScriptStringEncode(nmFile + namaPar) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
 
 
-            this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", filePdf, true);
-            this.ulink_file.PostBackUrl = nmFilePdf + namaPar;
+            this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", script, true);
+            this.ulink_file.PostBackUrl = nmFile + namaPar;
 
             #endregion
         }
@@ -420,8 +420,8 @@ public partial class pPageReport1x0 : System.Web.UI.Page, IRequiresSessionState,
             ifrm.Visible = true;
             Session["REPORTDOC"] = rptDoc;
 
-            string FileExtension = ConfigurationManager.AppSettings["MReportFile"];
-            rptDoc.SaveMReport(FileExtension);
+            string mreportFile = ConfigurationManager.AppSettings["MReportFile"];
+            rptDoc.SaveMReport(mreportFile);
 
             string url = "";
             string param = "";

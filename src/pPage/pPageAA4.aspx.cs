@@ -373,14 +373,14 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
         }
         else //* If this page is a result of PostBack, you need set Mode = View for UC to show the original bound Control
         {
-            if (((BaseDataControl)GetDataControl()).Mode == 0) GetBasePage().BindList(false);
-            if (this.GetGrvList2().Visible && (((BaseDataControl)this.GetDataControl2()).Mode == 0)) this.GetBasePage2().BindList(false);
-            if (this.GetGrvList3().Visible && (((BaseDataControl)this.GetDataControl3()).Mode == 0)) gvs3.BindList(false);
+            if (((BaseDataControl)GetDataControl()).Mode == DataControlMode.Search) GetBasePage().BindList(false);
+            if (this.GetGrvList2().Visible && (((BaseDataControl)this.GetDataControl2()).Mode == DataControlMode.Search)) this.GetBasePage2().BindList(false);
+            if (this.GetGrvList3().Visible && (((BaseDataControl)this.GetDataControl3()).Mode == DataControlMode.Search)) gvs3.BindList(false);
             Session["LookupPar"] = GetDataControl(); //perlu di-refresh saat SL page ADD / EDIT / View berubah.
         }
         System.Collections.ArrayList times = (ArrayList)Session["Timer"];
-        long mules = (long)times[0];
-        times.Add("Total Waktu : " + ((DateTime.Now.Ticks - mules) / 10000) + "mdetik");
+        long startTicks = (long)times[0];
+        times.Add("Total Waktu : " + ((DateTime.Now.Ticks - startTicks) / TimeSpan.TicksPerMillisecond) + "mdetik");
         this.ulist_error.Items.Clear();
         for (int i = 1; i < times.Count - 1; i++)
         {
@@ -402,10 +402,9 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
         ulbl_ErrorForm3.Text = "";
         ulbl_Error3.Text = "";
 
-        if (((BaseDataControl)GetDataControl()).Mode == 0 && upnl_form_filter.Visible)
+        if (((BaseDataControl)GetDataControl()).Mode == DataControlMode.Search && upnl_form_filter.Visible)
         {
-            IBaseViewList gv_ = GetBasePage();
-            gv_.RequestDrawForm(GetGrvFilter());
+            GetBasePage().RequestDrawForm(GetGrvFilter());
         }
 
         GetGrvList();
@@ -420,10 +419,9 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
         ubtn_Del0.Attributes.Add("OnClick", "return confirmHapus()");
 
         ubtn_Save.CausesValidation = (entryStyle == 1);
-        if (((BaseDataControl)GetDataControl()).Mode != 0 && this.upnl_form_detil.Visible && GetBasePage().GetViewListProperties().EntryStyle == 1)
+        if (((BaseDataControl)GetDataControl()).Mode != DataControlMode.Search && this.upnl_form_detil.Visible && GetBasePage().GetViewListProperties().EntryStyle == 1)
         {
-            IBaseViewList gv_ = GetBasePage();
-            gv_.RequestDrawForm(GetGrvForm());
+            GetBasePage().RequestDrawForm(GetGrvForm());
         }
         if (cviewlist != null)
         {
@@ -431,10 +429,9 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
             ubtn_Save2.CausesValidation = (entryStyle == 1);
             GetGrvList2();
             GetGrvForm2();
-            if (((BaseDataControl)GetDataControl2()).Mode != 0 && this.upnl_form_detil2.Visible && GetBasePage2().GetViewListProperties().EntryStyle == 1)
+            if (((BaseDataControl)GetDataControl2()).Mode != DataControlMode.Search && this.upnl_form_detil2.Visible && GetBasePage2().GetViewListProperties().EntryStyle == 1)
             {
-                IBaseViewList gv__ = GetBasePage2();
-                gv__.RequestDrawForm(GetGrvForm2());
+                GetBasePage2().RequestDrawForm(GetGrvForm2());
             }
         }
         if (cviewlist2 != null)
@@ -443,10 +440,9 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
             this.ubtn_Save3.CausesValidation = (entryStyle == 1);
             GetGrvList3();
             GetGrvForm3();
-            if (((BaseDataControl)GetDataControl3()).Mode != 0 && this.upnl_form_detil3.Visible && GetBasePage3().GetViewListProperties().EntryStyle == 1)
+            if (((BaseDataControl)GetDataControl3()).Mode != DataControlMode.Search && this.upnl_form_detil3.Visible && GetBasePage3().GetViewListProperties().EntryStyle == 1)
             {
-                IBaseViewList gv__ = GetBasePage3();
-                gv__.RequestDrawForm(GetGrvForm3());
+                GetBasePage3().RequestDrawForm(GetGrvForm3());
             }
         }
 
@@ -2079,7 +2075,7 @@ public class pPageAA4 : Page, IViewList3, IViewList2, IViewList, IRequiresSessio
                 throw new Exception("Tidak ada user ID " + utxt_Userid.Text);
             }
             string s = UtilityUI.Encode(utxt_Pwd.Text);
-            b = s == (string)info.Pwd.Trim();
+            b = s == info.Pwd.Trim();
             if (b)
             {
                 b = info.Groupid.Trim() == "93_";

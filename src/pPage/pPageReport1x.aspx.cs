@@ -122,7 +122,7 @@ public class pPageReport1x : Page, IViewList, IRequiresSessionState {
 
     private void InitJS() {
         ulbl_Error.Text = "";
-        if (((BaseDataControl)GetDataControl()).Mode == 0 && GetPnlFilter().Visible) {
+        if (((BaseDataControl)GetDataControl()).Mode == DataControlMode.Search && GetPnlFilter().Visible) {
             GetBasePage().RequestDrawForm(GetGrvFilter());
         }
     }
@@ -284,7 +284,7 @@ public class pPageReport1x : Page, IViewList, IRequiresSessionState {
             GC.Collect();
             UtilityUI.ShowError(error, ulbl_Error);
             elapsed = DateTime.Now.Ticks - elapsed;
-            ulbl_Error.Text = "Menampilkan report berhasil dalam waktu " + (elapsed / 10000000L) + " detik!";
+            ulbl_Error.Text = "Menampilkan report berhasil dalam waktu " + (elapsed / TimeSpan.TicksPerSecond) + " detik!";
             string fileUrl = "../Temp/" + reportFile + "-" + userId + extension + "?id=";
             string script = "window.open('" + HttpUtility.JavaScriptStringEncode(fileUrl) + "','_blank', 'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", script, true);

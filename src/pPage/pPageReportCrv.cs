@@ -48,7 +48,7 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
         Exception ex = null;
         if (!IsPostBack)
         {
-            this.ulbl_title_filter.Text = this.GetBasePage().GetViewListProperties().TitleFilter; ;
+            this.ulbl_title_filter.Text = this.GetBasePage().GetViewListProperties().TitleFilter;
 
             ((IDataControlUI)this.GetDataControl()).SetPageKey(HttpContext.Current);
             this.upnl_form_filter.Visible = true;
@@ -72,7 +72,7 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
     private void InitJS()
     {
         this.ulbl_Error.Text = "";
-        if (((BaseDataControl)GetDataControl()).Mode == 0 && GetPnlFilter().Visible)
+        if (((BaseDataControl)GetDataControl()).Mode == DataControlMode.Search && GetPnlFilter().Visible)
         {
             //Filter
             GetBasePage().RequestDrawForm(GetGrvFilter());
@@ -85,23 +85,23 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
 
     public IDataControl GetDataControl()
     {
-        IDataControl dc2 = (IDataControl)Session[ConstantApp.SESSION_OBJECT_FOR_LIST];
-        if (dc2 == null)
+        IDataControl dc = (IDataControl)Session[ConstantApp.SESSION_OBJECT_FOR_LIST];
+        if (dc == null)
         {
             Response.Redirect("~/Logout.aspx");
         }
-        Session[ConstantApp.SESSION_OBJECT_FOR_LIST] = dc2;
-        return dc2;
+        Session[ConstantApp.SESSION_OBJECT_FOR_LIST] = dc;
+        return dc;
     }
 
     public IBaseViewList GetBasePage()
     {
-        BaseViewList ba2 = new BaseViewList();
-        ba2.ThePage = this;
-        ba2.dc = GetDataControl();
-        ba2.upnl_filter = this.upnl_form_filter;
-        ba2.ugrv_filter = ugrv_filter.GetForm();
-        return ba2;
+        BaseViewList basepage = new BaseViewList();
+        basepage.ThePage = this;
+        basepage.dc = GetDataControl();
+        basepage.upnl_filter = this.upnl_form_filter;
+        basepage.ugrv_filter = ugrv_filter.GetForm();
+        return basepage;
     }
 
     #region IViewList Members
@@ -201,9 +201,9 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
             String p = arr[i].ToString();
             String[] record = p.Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
             String field_par = record[0];
-            String par_name = record[1];
+            String par_attr = record[1];
 
-            String[] field = par_name.Split(new String[] { ";" }, StringSplitOptions.None);
+            String[] field = par_attr.Split(new String[] { ";" }, StringSplitOptions.None);
             Object val = dat.GetValue(field_par);
 
             if (dat.GetProperty(field_par).PropertyType == typeof(System.DateTime) && myDoc.ParameterFields["@" + field_par].ParameterValueType == ParameterValueKind.StringParameter)
@@ -235,8 +235,8 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
         Response.ClearContent();
         Response.ClearHeaders();
 
-        String grp_id = (String)form.DataKeys[0].Values["Name"];
-        String cboFileType = (String)dat.GetValue(grp_id);
+        String keyColumn = (String)form.DataKeys[0].Values["Name"];
+        String cboFileType = (String)dat.GetValue(keyColumn);
         
 
         String namefile = "";
@@ -266,12 +266,12 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
             this.ulbl_Error.Text = "Menampilkan report berhasil!";
 
 
-            String script = "../Temp/" + rpt_name + ".pdf?id=";
+            String fileUrl = "../Temp/" + rpt_name + ".pdf?id=";
             
-            String js = "window.open('" + JsString(script) + "','_blank', " +
+            String js = "window.open('" + JsString(fileUrl) + "','_blank', " +
                 "'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", js, true);
-            this.ulink_file.PostBackUrl = script;
+            this.ulink_file.PostBackUrl = fileUrl;
         }
         else if (cboFileType.Equals("XLS"))
         {
@@ -292,11 +292,11 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
             this.ulbl_Error.Text = "Menampilkan report berhasil!";
 
 
-            String script = "../Temp/" + rpt_name + ".xls?id=";
-            String js = "window.open('" + JsString(script) + "','_blank', " +
+            String fileUrl = "../Temp/" + rpt_name + ".xls?id=";
+            String js = "window.open('" + JsString(fileUrl) + "','_blank', " +
                 "'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", js, true);
-            this.ulink_file.PostBackUrl = script;
+            this.ulink_file.PostBackUrl = fileUrl;
 
         }
         else if (cboFileType.Equals("DOC"))
@@ -316,29 +316,29 @@ public partial class pPageReportCrv : System.Web.UI.Page, System.Web.SessionStat
             UtilityUI.ShowError(ex, this.ulbl_Error);
             this.ulbl_Error.Text = "Menampilkan report berhasil!";
 
-            String script = "../Temp/" + rpt_name + ".doc?id=";
+            String fileUrl = "../Temp/" + rpt_name + ".doc?id=";
             
-            String js = "window.open('" + JsString(script) + "','_blank', " +
+            String js = "window.open('" + JsString(fileUrl) + "','_blank', " +
                 "'menubar=0,status=0,scrollbars=0,resizeable=0,toolbar=0,width=1024,height=768')";
             this.Page.ClientScript.RegisterClientScriptBlock(sender.GetType(), "PopupReport", js, true);
-            this.ulink_file.PostBackUrl = script;
+            this.ulink_file.PostBackUrl = fileUrl;
         }
         else if (cboFileType.Equals("ALL"))
         {
             this.Session["REPORTDOC"] = myDoc;
-            String reportPath = System.Configuration.ConfigurationManager.AppSettings["MReportFile"];
-            myDoc.SaveMReport(reportPath);
+            String mreportFile = System.Configuration.ConfigurationManager.AppSettings["MReportFile"];
+            myDoc.SaveMReport(mreportFile);
             
             String urlRpt = System.Configuration.ConfigurationManager.AppSettings["ReportViewer"];
 
-            String sqlVar = "?svr=[SVR]&db=[DB]&rpt=[RPT]&par=[PAR]";
+            String param = "?svr=[SVR]&db=[DB]&rpt=[RPT]&par=[PAR]";
 
-            sqlVar = sqlVar.Replace("[SVR]", HttpUtility.UrlEncode((String)this.Session[ConstantApp.SESSION_SERVER]));
-            sqlVar = sqlVar.Replace("[DB]", HttpUtility.UrlEncode((String)this.Session[ConstantApp.SESSION_DB]));
-            sqlVar = sqlVar.Replace("[RPT]", HttpUtility.UrlEncode(rpt_path));
-            sqlVar = sqlVar.Replace("[PAR]", HttpUtility.UrlEncode(par));
+            param = param.Replace("[SVR]", HttpUtility.UrlEncode((String)this.Session[ConstantApp.SESSION_SERVER]));
+            param = param.Replace("[DB]", HttpUtility.UrlEncode((String)this.Session[ConstantApp.SESSION_DB]));
+            param = param.Replace("[RPT]", HttpUtility.UrlEncode(rpt_path));
+            param = param.Replace("[PAR]", HttpUtility.UrlEncode(par));
 
-            urlRpt += sqlVar;
+            urlRpt += param;
 
             //Pointing url target frame
             this.ifrm.Attributes["src"] = urlRpt;
