@@ -40,8 +40,8 @@ public class Ascx_FormEntry : System.Web.UI.UserControl
         list.Visible = type == "list";
         text.Visible = !list.Visible;
         if (list.Visible)
-            foreach (string i in ((string)item["Items"]).Split(','))
-                list.Items.Add(new ListItem(i.Substring(i.IndexOf(':') + 1), i.Split(':')[0]));
+            foreach (string option in ((string)item["Items"]).Split(','))
+                list.Items.Add(new ListItem(option.Substring(option.IndexOf(':') + 1), option.Split(':')[0]));
         if (type == "date")
             text.CssClass = "date";
         if (type == "lookup")

@@ -27,10 +27,10 @@ public partial class pPage_Default : System.Web.UI.Page, System.Web.SessionState
     {
         if (!this.Page.IsPostBack)
         {
-            String impCode = ConfigurationManager.AppSettings["ReportServer"];
+            String reportUrl = ConfigurationManager.AppSettings["ReportServer"];
             String url = (this.Page.Request["name"] ?? "").Replace(" ", "+") + "&rs:Command=Render";
-            impCode += url;
-            this.ifrm.Attributes["src"] = impCode;
+            reportUrl += url;
+            this.ifrm.Attributes["src"] = reportUrl;
         }
     }
 }
